@@ -1,0 +1,21 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Possible values to have a gender targeting with the AdRequest.
+    /// </summary>
+    public enum Gender
+    {
+        /// <summary>
+        /// Unknown gender.
+        /// </summary>
+        Unknown = 0,
+        /// <summary>
+        /// Male gender.
+        /// </summary>
+        Male = 1,
+        /// <summary>
+        /// Female gender.
+        /// </summary>
+        Female = 2
+    }
+}

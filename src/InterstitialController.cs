@@ -1,0 +1,71 @@
+using UnityEngine;
+using System;
+
+using GoogleMobileAds;
+using GoogleMobileAds.Api;
+
+public class InterstitialController : MonoBehaviour {
+
+	private InterstitialAd interstitial;
+	private AdRequest request;
+
+	private bool closed;
+	
+	public static InterstitialController manager;
+
+	private bool show;
+
+	void Awake () {
+		if (manager == null) {
+			DontDestroyOnLoad(this.gameObject);
+			manager = this;
+		}
+		else if(manager != this) Destroy(gameObject);
+
+		interstitial = new InterstitialAd ("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX");
+
+		interstitial.AdFailedToLoad += HandleAdFailedToLoad;
+		interstitial.AdClosed += HandleAdClosed;
+
+		request = (new AdRequest.Builder ()).Build ();
+	}
+
+	void Start () {
+		interstitial.LoadAd (request);
+	}
+
+	void Update() {
+		if (interstitial.IsLoaded () && show)
+			interstitial.Show ();
+	}
+
+	public void loadInterstitial() {
+		show = true;
+	}
+
+	public void destroy() {
+		interstitial.Destroy ();
+	}
+
+	public void loadAgain() {
+		request = (new AdRequest.Builder ()).Build ();
+		interstitial.LoadAd (request);
+	}
+	public void HandleAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
+	{
+
+		loadAgain ();
+	}
+
+	public void HandleAdClosed(object sender, EventArgs args) {
+		closed = true;
+	}
+
+	public bool isClosed() {
+		return this.closed;
+	}
+
+	public void setShow(bool show) {
+		this.show = show;
+	}
+}
