@@ -95,6 +95,7 @@ public class SpawnerController : MonoBehaviour
     {
         totalEnemies = count;
         enemiesCount = totalEnemies;
+        changeSpawnRate ();
     }
 
 
@@ -141,7 +142,10 @@ public class SpawnerController : MonoBehaviour
                 maxSpawnTime = 0.3f;
                 break;
             default:
-                break;
+                return;
         }
+
+        CancelInvoke ("Spawn");
+        InvokeRepeating ("Spawn", minSpawnTime, maxSpawnTime);
     }
 }

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -27,14 +28,19 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object obj) => ((GameObject)obj).kept = true;
 
-		// Clones a prefab, kept inactive outside the scene, into a live scene object.
+		// Clones a prefab, kept inactive outside the scene, into a live scene object; public fields are copied.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			var prefab = (GameObject)original;
 			var g = new GameObject(prefab.name + "(Clone)") { tag = prefab.tag, layer = prefab.layer };
 			g.transform.position = position;
 			g.transform.rotation = rotation;
-			foreach (var c in prefab.components.Skip(1)) g.Attach((Component)c.MemberwiseClone());
+			foreach (var c in prefab.components.Skip(1))
+			{
+				var copy = (Component)Activator.CreateInstance(c.GetType());
+				foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) f.SetValue(copy, f.GetValue(c));
+				g.Attach(copy);
+			}
 			Host.Wake(g);
 			return g;
 		}
