@@ -60,7 +60,7 @@ public class JobTests : IDisposable
 	}
 
 	// Plays until done holds: every fifth frame it shoots each zombie still standing within reach of the
-	// player, and it taps the ammo pickup as soon as its light turns green.
+	// player, and it taps the ammo pickup as soon as its light turns green, unless a zombie stands by it.
 	void Fight(Func<bool> done, float reach = 99, bool grab = true)
 	{
 		var wasGreen = false;
@@ -70,7 +70,7 @@ public class JobTests : IDisposable
 			var pickup = GameObject.FindGameObjectWithTag("Bullets");
 			var green = pickup != null && pickup.GetComponent<Light>().color == Color.green;
 			var standing = Zombies.Where(z => z.GetComponent<BoxCollider>().enabled && (z.transform.position - PlayerAt).magnitude < reach).ToList();
-			if (grab && green && !wasGreen) Tap(pickup.transform.position);
+			if (grab && green && !wasGreen && !Zombies.Any(z => (z.transform.position - pickup.transform.position).magnitude < 1.5f)) Tap(pickup.transform.position);
 			else if (n % 5 == 0 && standing.Count > 0) standing.ForEach(z => Tap(z.transform.position));
 			else Step();
 			wasGreen = green;
@@ -205,7 +205,7 @@ public class JobTests : IDisposable
 		{
 			foreach (var z in Zombies.Where(seen.Add)) first ??= z.transform.position;
 			return ScoreController.wave == 2;
-		});
+		}, reach: 3);
 		var p = first.Value;
 		Assert.True(p.x == 1 || p.x == 19 || p.z == 13 || p.z == -4);
 		Assert.Equal(total, seen.Count);
@@ -350,7 +350,7 @@ public class JobTests : IDisposable
 		Fight(() =>
 		{
 			foreach (var z in Zombies.Where(z => z.GetComponent<Animator>().GetBool("Die") && dead.Add(z)))
-				if ((z.transform.position - PlayerAt).magnitude > 3) runOver++;
+				if ((z.transform.position - PlayerAt).magnitude > 4) runOver++;
 			return ScoreController.wave == 3;
 		}, reach: 2.5f);
 		Assert.True(runOver > 0);
