@@ -345,7 +345,7 @@ public class JobTests : IDisposable
 		EnterGame();
 		Fight(() => ScoreController.wave == 2);
 		// Zombies are shot only near the player, so one that dies further out was run over.
-		var dead = new HashSet<GameObject>();
+		var dead = new HashSet<GameObject>(Zombies);
 		int runOver = 0;
 		Fight(() =>
 		{
