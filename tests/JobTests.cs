@@ -239,13 +239,13 @@ public class JobTests : IDisposable
 		float before = (zombie.position - PlayerAt).magnitude;
 		Run("wait 1");
 		Assert.InRange(before - (zombie.position - PlayerAt).magnitude, 1.8f, 2.01f);
-		Assert.True(Vector3Dot(zombie.forward, (PlayerAt - zombie.position).normalized) > 0.95f);
+		Assert.True(Dot(zombie.forward, (PlayerAt - zombie.position).normalized) > 0.95f);
 		Assert.False(player.isDead());
 		Until(() => player.isDead());
 		Assert.True(zombie.position.x > 8.5f && zombie.position.x < 11.5f && zombie.position.z > 3.5f && zombie.position.z < 6.5f);
 	}
 
-	static float Vector3Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+	static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
 	[Fact]
 	public void J11_TapTurnsThePlayerAndFiresUntilTheAmmoRunsOut()
@@ -457,7 +457,7 @@ public class JobTests : IDisposable
 		Game.Begin("MainMenuScene");
 		Assert.Contains("ads: interstitial loaded", Run("wait 0.02"));
 		var ad = InterstitialController.manager;
-		Assert.DoesNotContain("shown", Run("wait 0.1").Replace("banner shown", ""));
+		Assert.Equal("", Run("wait 0.1"));
 		ad.loadInterstitial();
 		Assert.Equal("ads: interstitial shown\n", Run("wait 0.1"));
 		Assert.True(ad.isClosed());
