@@ -15,7 +15,7 @@ namespace UnityEngine
 		static bool Alive(Object o) => (object)o != null && !o.destroyed;
 		public static bool operator ==(Object a, Object b) => !(Alive(a) || Alive(b)) || ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public override bool Equals(object o) => o is Object b && this == b;
+		public override bool Equals(object o) => base.Equals(o);
 		public override int GetHashCode() => base.GetHashCode();
 
 		// Destroyed at the end of the frame, with its children.
