@@ -21,6 +21,7 @@ public class AdmobController : MonoBehaviour
 			instance = this;
 		} else if (instance != this) {
 			Destroy (gameObject);
+			return;
 		}
 
 		bannerView = new BannerView ("ca-app-pub-0000000000000000/0000000000", AdSize.IABBanner, AdPosition.Bottom);
@@ -59,9 +60,12 @@ public class AdmobController : MonoBehaviour
 		bannerView.Show ();
 	}
 
+	// Releases the banner and makes a fresh one, for loadAgain to load.
 	public void destroyAd()
 	{
 		bannerView.Destroy ();
+		bannerView = new BannerView ("ca-app-pub-0000000000000000/0000000000", AdSize.IABBanner, AdPosition.Bottom);
+		bannerView.AdFailedToLoad += HandleAdFailedToLoad;
 	}
 
 	#endregion

@@ -31,7 +31,7 @@ public class CameraController : MonoBehaviour
 	/// <summary>
 	/// The three-argument constructor leaves alpha at 1, so the overlay ends opaque.
 	/// </summary>
-	private readonly Color mColor = new Color (255, 0 , 0);
+	private readonly Color mColor = new Color (1, 0 , 0);
 
 	#endregion
 	#region Unity lifecycle

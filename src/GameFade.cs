@@ -10,6 +10,7 @@ public class GameFade : MonoBehaviour {
 	private GameObject mCamera;
 	private WaveTextController waveTextScript;
 	private bool blocked;
+	private bool fading;
 
 	private Color fadeColor;
 
@@ -37,7 +38,8 @@ public class GameFade : MonoBehaviour {
 	}
 
 	void Update() {
-		if(mCamera.transform.position == position) {
+		if(mCamera.transform.position == position && !fading) {
+			fading = true;
 			StartCoroutine("Fade");
 		}
 	}

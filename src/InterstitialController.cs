@@ -20,7 +20,7 @@ public class InterstitialController : MonoBehaviour {
 			DontDestroyOnLoad(this.gameObject);
 			manager = this;
 		}
-		else if(manager != this) Destroy(gameObject);
+		else if(manager != this) { Destroy(gameObject); return; }
 
 		interstitial = new InterstitialAd ("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX");
 
@@ -43,8 +43,12 @@ public class InterstitialController : MonoBehaviour {
 		show = true;
 	}
 
+	// Releases the ad and makes a fresh one, for loadAgain to load.
 	public void destroy() {
 		interstitial.Destroy ();
+		interstitial = new InterstitialAd ("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX");
+		interstitial.AdFailedToLoad += HandleAdFailedToLoad;
+		interstitial.AdClosed += HandleAdClosed;
 	}
 
 	public void loadAgain() {

@@ -5,7 +5,7 @@ using System.Collections;
 public class LogoController : MonoBehaviour {
 
 	private Image logo;
-	private byte fadeState = 1;
+	private byte fadeState = 1; // 0 while a fade runs
 
 	private Color lColor;
 
@@ -24,8 +24,10 @@ public class LogoController : MonoBehaviour {
 
 	void Update () {
 		if (fadeState == 1) {
+			fadeState = 0;
 			StartCoroutine(ClearToFade(3f));
 		} else if (fadeState == 2) {
+			fadeState = 0;
 			StartCoroutine(FadeToClear(3f));
 		} else if(fadeState == 3) {
 			activateMenu = true;
@@ -37,7 +39,7 @@ public class LogoController : MonoBehaviour {
 	{
 		while (alpha != 1.5f)
 		{
-			alpha = Mathf.MoveTowards(alpha, 1.5f, Time.deltaTime * (1 / (seconds*100)));
+			alpha = Mathf.MoveTowards(alpha, 1.5f, Time.deltaTime * (1 / seconds));
 			lColor.a = alpha;
 			logo.color = lColor;
 			yield return null;
@@ -49,7 +51,7 @@ public class LogoController : MonoBehaviour {
 	{
 		while (alpha != 0)
 		{
-			alpha = Mathf.MoveTowards(alpha, 0, Time.deltaTime * (1 / (seconds*99)));
+			alpha = Mathf.MoveTowards(alpha, 0, Time.deltaTime * (1 / seconds));
 			lColor.a = alpha;
 			logo.color = lColor;
 			yield return null;

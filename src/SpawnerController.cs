@@ -61,7 +61,7 @@ public class SpawnerController : MonoBehaviour
                 instantiate();
             }
 
-            else if (spawnPoint.x - cmpSpawn.x > 3 && spawnPoint.z - cmpSpawn.z > 1.5)
+            else if (Mathf.Abs (spawnPoint.x - cmpSpawn.x) > 3 && Mathf.Abs (spawnPoint.z - cmpSpawn.z) > 1.5)
             {
                 instantiate();
                 cmpSpawn = spawnPoint;
@@ -85,7 +85,7 @@ public class SpawnerController : MonoBehaviour
     private void instantiate () 
     {
         GameObject enemy = enemyPrefabs[Random.Range (0, enemyPrefabs.Length)];
-        Object.Instantiate (enemy, spawnPoint, new Quaternion (0, 0, 0, 0));
+        Object.Instantiate (enemy, spawnPoint, Quaternion.identity);
 
         enemiesCount--;
     }

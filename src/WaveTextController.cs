@@ -16,7 +16,7 @@ public class WaveTextController : MonoBehaviour
 
     private float alpha;
     private Color wColor;
-    private byte fadeState = 1;
+    private byte fadeState = 1; // 0 while a fade runs
 
 
     void Awake ()
@@ -42,10 +42,12 @@ public class WaveTextController : MonoBehaviour
         {
             if (fadeState == 1)
             {
+                fadeState = 0;
                 StartCoroutine (ClearToFade(2.0f));
             }
             else if (fadeState == 2)
             {
+                fadeState = 0;
                 StartCoroutine (FadeToClear(2.0f));
             }
             else if (fadeState == 3)
@@ -79,7 +81,7 @@ public class WaveTextController : MonoBehaviour
     {
         while (alpha != 1)
         {
-            alpha = Mathf.MoveTowards (alpha, 1, Time.deltaTime * (1 / (seconds * 50)));
+            alpha = Mathf.MoveTowards (alpha, 1, Time.deltaTime * (1 / seconds));
             wColor.a = alpha;
             waveImage.color = wColor;
             waveNumber.color = wColor;
@@ -94,7 +96,7 @@ public class WaveTextController : MonoBehaviour
     {
         while (alpha != 0)
         {
-            alpha = Mathf.MoveTowards (alpha, 0, Time.deltaTime * (1 / (seconds * 50)));
+            alpha = Mathf.MoveTowards (alpha, 0, Time.deltaTime * (1 / seconds));
             wColor.a = alpha;
             waveImage.color = wColor;
             waveNumber.color = wColor;

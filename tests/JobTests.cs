@@ -93,7 +93,9 @@ public class JobTests : IDisposable
 		Run("wait 0.1");
 		Assert.Equal("MainMenuScene", Application.loadedLevelName);
 		var logo = Tagged<Image>("Logo");
-		Run("wait 4");
+		Run("wait 1.4");
+		Assert.InRange(logo.color.a, 0.45f, 0.55f);
+		Run("wait 2.6");
 		Assert.True(logo.color.a > 1);
 		Assert.Null(GameObject.FindGameObjectWithTag("CanvasMenu"));
 		Run("wait 5");
@@ -162,7 +164,7 @@ public class JobTests : IDisposable
 		Menu();
 		Assert.DoesNotContain("destroyed", Run("click PlayButton", "wait 0.3"));
 		Assert.Equal("LoadingScene", Application.loadedLevelName);
-		Assert.Equal(new[] { "ads: banner destroyed", "ads: interstitial destroyed", "ads: interstitial loaded" }, Run("wait 0.06").Trim().Split('\n').Select(l => l.Trim()));
+		Assert.Equal(new[] { "ads: banner destroyed", "ads: banner made", "ads: interstitial destroyed", "ads: interstitial made", "ads: interstitial loaded" }, Run("wait 0.06").Trim().Split('\n').Select(l => l.Trim()));
 		Assert.Equal("GameScene", Application.loadedLevelName);
 		Run("wait 2.5");
 		Assert.NotNull(GameObject.FindGameObjectWithTag("Loading"));
@@ -182,8 +184,11 @@ public class JobTests : IDisposable
 		Assert.NotNull(GameObject.FindGameObjectWithTag("HUDCanvas"));
 		Assert.Equal("Ammo: 33", Tagged<Text>("AmmoText").text);
 		Assert.True(Tagged<GameFade>("GameFade").isBlocked());
+		var fade = Tagged<Image>("GameFade");
 		var number = Tagged<Text>("WaveNumber");
-		Run("wait 3.7");
+		Run("wait 1.8");
+		Assert.InRange(fade.color.a, 0.4f, 0.6f);
+		Run("wait 1.9");
 		Assert.Null(GameObject.FindGameObjectWithTag("GameFade"));
 		Assert.True(number.enabled);
 		Assert.Equal("1", number.text);
@@ -236,10 +241,11 @@ public class JobTests : IDisposable
 		var player = Tagged<PlayerController>("Player");
 		Until(() => Zombies.Length > 0);
 		var zombie = Zombies[0].transform;
+		Run("wait 1");
+		Assert.True(Dot(zombie.forward, (PlayerAt - zombie.position).normalized) > 0.95f);
 		float before = (zombie.position - PlayerAt).magnitude;
 		Run("wait 1");
-		Assert.InRange(before - (zombie.position - PlayerAt).magnitude, 1.8f, 2.01f);
-		Assert.True(Dot(zombie.forward, (PlayerAt - zombie.position).normalized) > 0.95f);
+		Assert.InRange(before - (zombie.position - PlayerAt).magnitude, 1.9f, 2.01f);
 		Assert.False(player.isDead());
 		Until(() => player.isDead());
 		Assert.True(zombie.position.x > 8.5f && zombie.position.x < 11.5f && zombie.position.z > 3.5f && zombie.position.z < 6.5f);
@@ -414,7 +420,7 @@ public class JobTests : IDisposable
 		var fade = Tagged<Image>("DeadFade");
 		Until(() => player.isDead());
 		Assert.Contains("played death", Run("wait 0.5", "show"));
-		Assert.True(fade.enabled && fade.color.r > 1 && fade.color.a > 0.5f);
+		Assert.True(fade.enabled && fade.color.r > 0.5f && fade.color.a > 0.5f);
 		Assert.DoesNotContain(new[] { "Player", "Enemy", "Minecart", "Cave", "Spawner", "AmmoText" }, t => GameObject.FindGameObjectWithTag(t) != null);
 		Assert.Equal(1, PlayerPrefs.GetInt("highScore"));
 		var later = Run("wait 3");
@@ -439,6 +445,7 @@ public class JobTests : IDisposable
 		var back = Run("click ReturnButton", "wait 0.2");
 		Assert.Equal("MainMenuScene", Application.loadedLevelName);
 		Assert.EndsWith("ads: banner loaded\nads: banner shown", back.Trim().Replace("\r", ""));
+		Assert.DoesNotContain("made", back);
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the ads SDK (GoogleMobileAds.Api): no network and no ads service here. Loads succeed at
-// once and never fail by themselves; each change prints one line.
+// once and never fail by themselves; each change prints one line. A destroyed ad is released: it loads
+// and shows nothing more.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -25,25 +26,33 @@ namespace GoogleMobileAds.Api
 	public class BannerView
 	{
 		public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
+		bool destroyed;
 
-		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+		public BannerView(string adUnitId, AdSize adSize, AdPosition position) => Say("made");
 
-		public void LoadAd(AdRequest request) => Console.WriteLine("ads: banner loaded");
-		public void Show() => Console.WriteLine("ads: banner shown");
-		public void Hide() => Console.WriteLine("ads: banner hidden");
-		public void Destroy() => Console.WriteLine("ads: banner destroyed");
+		void Say(string change) { if (!destroyed) Console.WriteLine("ads: banner " + change); }
+
+		public void LoadAd(AdRequest request) => Say("loaded");
+		public void Show() => Say("shown");
+		public void Hide() => Say("hidden");
+		public void Destroy()
+		{
+			Say("destroyed");
+			destroyed = true;
+		}
 	}
 
 	public class InterstitialAd
 	{
 		public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
 		public event EventHandler AdClosed;
-		bool loaded;
+		bool loaded, destroyed;
 
-		public InterstitialAd(string adUnitId) { }
+		public InterstitialAd(string adUnitId) => Console.WriteLine("ads: interstitial made");
 
 		public void LoadAd(AdRequest request)
 		{
+			if (destroyed) return;
 			loaded = true;
 			Console.WriteLine("ads: interstitial loaded");
 		}
@@ -61,6 +70,7 @@ namespace GoogleMobileAds.Api
 		public void Destroy()
 		{
 			loaded = false;
+			destroyed = true;
 			Console.WriteLine("ads: interstitial destroyed");
 		}
 	}

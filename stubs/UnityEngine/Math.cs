@@ -121,6 +121,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public static float Abs(float f) => Math.Abs(f);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
 		public static float MoveTowards(float current, float target, float maxDelta) =>
 			Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
