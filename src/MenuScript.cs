@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using System.Collections.Generic;
-
 using GoogleMobileAds;
 using GoogleMobileAds.Api;
 
@@ -24,8 +22,6 @@ public class MenuScript : MonoBehaviour {
 	private bool deactivate;
 
 	private AudioSource aSource;
-
-	private static Dictionary<string, int> ap;
 
 	private string level = string.Empty;
 
