@@ -187,20 +187,20 @@ public class BulletsController : MonoBehaviour
 		} 
 	} 
 
-	void changeHaloColor(float miliseconds)
+	void changeHaloColor(float seconds)
 	{
 		if (red)
 			mLight.color = Color.red;						
 		else  
 			mLight.color = Color.green;
 
-		StartCoroutine ( Unlock (miliseconds));
+		StartCoroutine ( Unlock (seconds));
 		locked = true;
 	}
 
-	IEnumerator Unlock(float miliseconds)
+	IEnumerator Unlock(float seconds)
 	{
-		yield return new WaitForSeconds (miliseconds);
+		yield return new WaitForSeconds (seconds);
 		red = !red;
 		locked = false;
 	}
