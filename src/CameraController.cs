@@ -29,9 +29,9 @@ public class CameraController : MonoBehaviour
 	//colors
 	private UnityEngine.UI.Image deadFade;
 	/// <summary>
-	/// The three-argument constructor leaves alpha at 1, so the overlay ends opaque.
+	/// Color.red has alpha 1, so the overlay ends opaque.
 	/// </summary>
-	private readonly Color mColor = new Color (1, 0 , 0);
+	private readonly Color mColor = Color.red;
 
 	#endregion
 	#region Unity lifecycle

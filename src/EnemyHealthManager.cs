@@ -41,7 +41,7 @@ public class EnemyHealthManager : MonoBehaviour {
 										hit.collider.gameObject.GetComponent<Animator>().SetBool("Die",true);
 										StartCoroutine(SetDead(hit.collider.gameObject));
 									}
-									else hit.collider.GetComponent<EnemyController>().pushEnemy();
+									else enemyScript.pushEnemy();
 								}	
 							}
 						}

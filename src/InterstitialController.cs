@@ -27,7 +27,7 @@ public class InterstitialController : MonoBehaviour {
 		interstitial.AdFailedToLoad += HandleAdFailedToLoad;
 		interstitial.AdClosed += HandleAdClosed;
 
-		request = (new AdRequest.Builder ()).Build ();
+		request = new AdRequest.Builder ().Build ();
 	}
 
 	void Start () {
@@ -52,7 +52,7 @@ public class InterstitialController : MonoBehaviour {
 	}
 
 	public void loadAgain() {
-		request = (new AdRequest.Builder ()).Build ();
+		request = new AdRequest.Builder ().Build ();
 		interstitial.LoadAd (request);
 	}
 	public void HandleAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)

@@ -74,7 +74,7 @@ public class MenuScript : MonoBehaviour {
 	}
 
 	private bool checkScale(RectTransform rt) {
-		if(rt.localScale == new Vector3(1f,1f,1f)) return true;
+		if(rt.localScale == Vector3.one) return true;
 		return false;
 	}
 

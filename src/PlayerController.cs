@@ -51,7 +51,7 @@ public class PlayerController : MonoBehaviour
 
                     if (Physics.Raycast(rayT, out hit, 10f, terrainMask))
                     {
-                        if (hit.collider.tag == ("Enemy") || (hit.collider.tag == ("Floor") && !EventSystem.current.IsPointerOverGameObject()))
+                        if (hit.collider.tag == "Enemy" || (hit.collider.tag == "Floor" && !EventSystem.current.IsPointerOverGameObject()))
                         {
                             if (ammoManager.getAmmoCount() > 0)
                             {
