@@ -8,7 +8,6 @@ public class PlayerController : MonoBehaviour
     Rigidbody playerRigidbody;
     AmmoManager ammoManager;
     private MineCartController minecartScript;
-    private int terrainMask;
     private bool onDead;
     private GunController gunScript;
     private GameFade gameFadeScript;
