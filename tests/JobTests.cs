@@ -87,7 +87,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J01_LogoFadesInAndOutThenTheMenuAppears()
+	public void LogoFadesInAndOutThenTheMenuAppears()
 	{
 		Game.Begin();
 		Run("wait 0.1");
@@ -104,7 +104,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J02_MenuPlaysMusicShowsTheBannerAndPlayLocksTheMenu()
+	public void MenuPlaysMusicShowsTheBannerAndPlayLocksTheMenu()
 	{
 		Game.Begin("MainMenuScene");
 		Assert.EndsWith("ads: banner shown", Run("wait 0.02").Trim());
@@ -119,7 +119,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J03_PanelsOpenAfterTheButtonTurnsWhiteAndLockTheOtherButtons()
+	public void PanelsOpenAfterTheButtonTurnsWhiteAndLockTheOtherButtons()
 	{
 		Menu();
 		var credits = Tagged<Image>("CreditsButton");
@@ -142,7 +142,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J04_LogoButtonOpensTheSiteButNotWhileAPanelIsUp()
+	public void LogoButtonOpensTheSiteButNotWhileAPanelIsUp()
 	{
 		Menu();
 		Assert.DoesNotContain("open url", Run("click CreditsButton", "wait 0.1", "click LogoButton"));
@@ -150,7 +150,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J05_BackKeyQuits()
+	public void BackKeyQuits()
 	{
 		Menu();
 		Assert.False(Game.Quit);
@@ -159,7 +159,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J06_LoadingDropsTheBannerReloadsTheInterstitialAndLoadsTheGame()
+	public void LoadingDropsTheBannerReloadsTheInterstitialAndLoadsTheGame()
 	{
 		Menu();
 		Assert.DoesNotContain("destroyed", Run("click PlayButton", "wait 0.3"));
@@ -173,7 +173,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J07_CameraJumpsToTheGameThenTheFadeClearsAndWaveOneShows()
+	public void CameraJumpsToTheGameThenTheFadeClearsAndWaveOneShows()
 	{
 		Menu();
 		Run("click PlayButton", "wait 1");
@@ -199,7 +199,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J08_ZombiesSpawnAtTheEdgesUpToTheWaveTotalAndNotDuringTheBanner()
+	public void ZombiesSpawnAtTheEdgesUpToTheWaveTotalAndNotDuringTheBanner()
 	{
 		EnterGame();
 		Assert.Empty(Zombies);
@@ -219,7 +219,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J09_SpawnRateRisesAtWaveFive()
+	public void SpawnRateRisesAtWaveFive()
 	{
 		EnterGame();
 		var seen = new HashSet<GameObject>();
@@ -235,7 +235,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J10_ZombiesTurnToAndWalkAtThePlayerAndKillHimOnTouch()
+	public void ZombiesTurnToAndWalkAtThePlayerAndKillHimOnTouch()
 	{
 		EnterGame();
 		var player = Tagged<PlayerController>("Player");
@@ -254,7 +254,7 @@ public class JobTests : IDisposable
 	static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
 	[Fact]
-	public void J11_TapTurnsThePlayerAndFiresUntilTheAmmoRunsOut()
+	public void TapTurnsThePlayerAndFiresUntilTheAmmoRunsOut()
 	{
 		Menu();
 		Run("click PlayButton", "wait 7.5");
@@ -273,7 +273,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J12_AShotZombieDiesWithItsSoundAndGoesAfterAMoment()
+	public void AShotZombieDiesWithItsSoundAndGoesAfterAMoment()
 	{
 		EnterGame();
 		Until(() => Zombies.Length > 0);
@@ -289,7 +289,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J13_KillingTheWaveRaisesTheWaveAndTheNextHasOneZombieMore()
+	public void KillingTheWaveRaisesTheWaveAndTheNextHasOneZombieMore()
 	{
 		EnterGame();
 		int total = Tagged<SpawnerController>("Spawner").getTotal();
@@ -303,7 +303,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J14_FromWaveTwoTheMinecartCrossesWithAFlashingPickupThenResets()
+	public void FromWaveTwoTheMinecartCrossesWithAFlashingPickupThenResets()
 	{
 		EnterGame();
 		Fight(() => ScoreController.wave == 2);
@@ -324,7 +324,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J15_GreenPickupGivesTheBonusRedTakesItDownToZeroAndAHiddenPickupGivesNothing()
+	public void GreenPickupGivesTheBonusRedTakesItDownToZeroAndAHiddenPickupGivesNothing()
 	{
 		EnterGame();
 		Fight(() => ScoreController.wave == 2);
@@ -346,7 +346,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J16_MinecartRunsZombiesOverAndTheyCountAsKills()
+	public void MinecartRunsZombiesOverAndTheyCountAsKills()
 	{
 		EnterGame();
 		Fight(() => ScoreController.wave == 2);
@@ -363,7 +363,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J17_CaveLightGoesUpBlinksAndFallsBackWhileThePickupHaloFollows()
+	public void CaveLightGoesUpBlinksAndFallsBackWhileThePickupHaloFollows()
 	{
 		EnterGame();
 		var light = Tagged<Light>("CenterLight");
@@ -389,7 +389,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J18_PauseStopsTimeAndHidesTheHudUntilATap()
+	public void PauseStopsTimeAndHidesTheHudUntilATap()
 	{
 		Menu();
 		Run("click PlayButton", "wait 8");
@@ -411,7 +411,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J19_DeathFadesRedEmptiesTheCaveSavesTheHighScoreAndShowsTheInterstitialOnce()
+	public void DeathFadesRedEmptiesTheCaveSavesTheHighScoreAndShowsTheInterstitialOnce()
 	{
 		PlayerPrefs.SetInt("highScore", 0);
 		EnterGame();
@@ -433,7 +433,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J20_ScoreScreenShowsTheWaveAndHighScoreAndReturnsToTheMenu()
+	public void ScoreScreenShowsTheWaveAndHighScoreAndReturnsToTheMenu()
 	{
 		EnterGame();
 		Assert.Equal(": 0", Tagged<Text>("HighScoreText").text);
@@ -449,7 +449,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J21_BannerLoadsHiddenAndAFailedLoadLoadsAgainAndShows()
+	public void BannerLoadsHiddenAndAFailedLoadLoadsAgainAndShows()
 	{
 		Game.Begin("MainMenuScene");
 		Assert.StartsWith("ads: banner loaded\nads: banner hidden\n", Run("wait 0.02"));
@@ -459,7 +459,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void J22_InterstitialIsShownOnceWhenAskedAndAFailedLoadLoadsAgain()
+	public void InterstitialIsShownOnceWhenAskedAndAFailedLoadLoadsAgain()
 	{
 		Game.Begin("MainMenuScene");
 		Assert.Contains("ads: interstitial loaded", Run("wait 0.02"));
